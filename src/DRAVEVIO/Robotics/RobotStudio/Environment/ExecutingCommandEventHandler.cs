@@ -1,0 +1,12 @@
+using System;
+
+namespace DRAVEVIO.Robotics.RobotStudio.Environment 
+{
+	/// <summary>
+	/// Represents the method that will handle the <see cref="Command.OnStartExecute"/> event.
+	/// </summary>
+	/// <param name="sender">The object that triggered the event.</param>
+	/// <param name="e">A <see cref="ExecutingCommandEventArgs"/> containing information about the event.</param>
+	public delegate void ExecutingCommandEventHandler(object sender, ExecutingCommandEventArgs e);
+
+}
