@@ -1,4 +1,4 @@
-using DRAVEVIO.Robotics.RobotStudio.Environment.ValleTia.EnvironmentAPI;
+using ValleTia.EnvironmentAPI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -10,7 +10,7 @@ using System.Windows.Input;
 namespace DRAVEVIO.Robotics.RobotStudio.Environment
 {
     using System.Windows.Forms;
-    using ValleTia;
+    using EnvironmentAPI = ValleTia.EnvironmentAPI;
     using System.Windows;
     using System.ComponentModel;
     using System.Runtime.CompilerServices;

@@ -1,6 +1,6 @@
 namespace DRAVEVIO.Robotics.RobotStudio.Environment
 {
-    using ValleTia;
+    using EnvironmentAPI = ValleTia.EnvironmentAPI;
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;

@@ -1,7 +1,7 @@
 namespace DRAVEVIO.Robotics.RobotStudio.Environment
 {
     using System;
-    using ValleTia;
+    using EnvironmentAPI = ValleTia.EnvironmentAPI;
 
     /// <summary>
     /// An item of the command bar combo box.

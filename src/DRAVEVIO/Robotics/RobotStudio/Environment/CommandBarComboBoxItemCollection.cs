@@ -4,7 +4,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
     using System.Collections;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
-    using ValleTia;
+    using EnvironmentAPI = ValleTia.EnvironmentAPI;
 
     /// <summary>
     /// This collection holds the items in the command bar combo box.

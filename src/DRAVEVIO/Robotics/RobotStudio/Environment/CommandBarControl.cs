@@ -1,10 +1,10 @@
 namespace DRAVEVIO.Robotics.RobotStudio.Environment
 {
-    using DRAVEVIO.Robotics.RobotStudio.Environment.ValleTia.EnvironmentAPI;
+    using ValleTia.EnvironmentAPI;
     using System;
     using System.Collections.Generic;
     using System.Windows.Forms;
-    using ValleTia;
+    using EnvironmentAPI = ValleTia.EnvironmentAPI;
 
     /// <summary>
     /// Base class for objects that may be shown in a command bar.

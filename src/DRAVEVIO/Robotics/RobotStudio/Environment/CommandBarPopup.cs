@@ -118,12 +118,12 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
 		{
 			get
 			{
-				// Undefined derives the state from the children. This can raise UpdateContent and
+				// Dynamic derives the state from the children. This can raise UpdateContent and
 				// update-UI events every time it is read.
 				switch (this.Enabled)
 				{
-					case CommandBarPopupEnableMode.Undefined:
-						// Undefined is the default value of the field, so a new popup is enabled
+					case CommandBarPopupEnableMode.Dynamic:
+						// Dynamic is the default value of the field, so a new popup is enabled
 						// only if it has enabled children.
 						return this.HasEnabledItems;
 					case CommandBarPopupEnableMode.Disabled:

@@ -19,5 +19,13 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
 		/// Command is activated programmatically.
 		/// </summary>
 		Programmatic = 2,
+		/// <summary>
+		/// Command is activated when a control takes its first value, such as the first selection of a combo box.
+		/// </summary>
+		Initialization = 3,
+		/// <summary>
+		/// Command is activated by a placeholder control, such as a later selection of a combo box.
+		/// </summary>
+		PlaceholderUI = 4,
 	}
 }

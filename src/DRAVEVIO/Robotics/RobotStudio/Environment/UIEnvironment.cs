@@ -58,6 +58,18 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         static readonly CommandBarControlCollection _quickAccessCandidates = new CommandBarControlCollection(null);
 
         /// <summary>
+        /// Gets the menu bar
+        /// </summary>
+        [Obsolete("No longer used")]
+        public static CommandBar MenuBar { get; } = new CommandBar("MenuBar");
+
+        /// <summary>
+        /// Gets the collection of toolbars
+        /// </summary>
+        [Obsolete("No longer used")]
+        public static CommandBarCollection ToolBars { get; } = new CommandBarCollection();
+
+        /// <summary>
         /// Gets the application menu
         /// </summary>
         public static ApplicationMenu ApplicationMenu
@@ -748,7 +760,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         static void BuildContextMenuRec(CommandBarPopup targetPopup, List<CommandBarPopup> selTypePopups)
         {
             var first = selTypePopups[0];
-            foreach (var ctrl in first.Controls)
+            foreach (CommandBarControl ctrl in first.Controls)
             {
                 bool allPopupsHasControl = true;
                 foreach (var popup in selTypePopups)
@@ -798,7 +810,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         /// </summary>
         static CommandBarPopup FindChildPopupFromCaption(CommandBarPopup parent, string caption)
         {
-            foreach (var ctrl in parent.Controls)
+            foreach (CommandBarControl ctrl in parent.Controls)
             {
                 if (ctrl is CommandBarPopup && ctrl.Caption == caption)
                 {
@@ -963,19 +975,6 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         /// Gets the notification collection
         /// </summary>
         public static NotificationCollection Notifications { get; } = new NotificationCollection(false);
-    }
-
-    /// <summary>
-    /// The color selector used by RobotStudio controls
-    /// </summary>
-    public enum ThemeColor
-    {
-        BackColorMedium,
-        BackColorLight,
-        BackColorDark,
-        BackColorToolControl,
-        WindowTextColor,
-        WindowBackColor,
     }
 
     /// <summary>

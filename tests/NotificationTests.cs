@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using DRAVEVIO.Robotics.RobotStudio.Environment;
+using Xunit;
+
+public class NotificationTests
+{
+    static Notification Note(string title, string tag, NotificationPersistence persistence = NotificationPersistence.None)
+    {
+        return new Notification(title, NotificationIcon.Information, persistence, tag, new NotificationText(title));
+    }
+
+    [Fact]
+    public void AddReplacesTheSameTagAndRaisesCollectionChanged()
+    {
+        var notifications = new NotificationCollection(true);
+        int changed = 0;
+        notifications.CollectionChanged += (s, e) => changed++;
+        notifications.Add(Note("first", "t"));
+        notifications.Add(Note("untagged", null));
+        notifications.Add(Note("second", "t"));
+
+        Assert.Equal(2, notifications.Count);
+        Assert.Equal("second", notifications["t"].Title);
+        Assert.Equal(3, changed);
+    }
+
+    [Fact]
+    public void RemoveByTagRefusesAnEmptyTagAndRemoveExpiredDropsOldOnes()
+    {
+        var notifications = new NotificationCollection(true);
+        notifications.Add(Note("a", "a"));
+        notifications.Add(new Notification("old", NotificationIcon.Warning, NotificationPersistence.None, "old", TimeSpan.FromDays(-1)));
+
+        Assert.Throws<ArgumentException>(() => notifications.Remove(""));
+        Assert.False(notifications.Remove("missing"));
+        Assert.Equal(1, notifications.RemoveExpired());
+        Assert.True(notifications.Remove("a"));
+        Assert.Equal(0, notifications.Count);
+    }
+
+    [Fact]
+    public void UserNotificationsAreReadBackByANewCollection()
+    {
+        var note = new Notification("Saved", NotificationIcon.Update, NotificationPersistence.User, "NotificationTests.Saved",
+            new NotificationFormattedText(new NotificationTextRun("bold", System.Drawing.Color.Red, bold: true)),
+            new NotificationUrlLink("link", "https://localhost/"),
+            new NotificationActionLink("act", "tag"));
+        UIEnvironment.Notifications.Add(note);
+        try
+        {
+            Notification loaded = null;
+            for (int i = 0; i < 100 && loaded == null; i++)
+            {
+                Thread.Sleep(50);
+                try { loaded = new NotificationCollection(false)["NotificationTests.Saved"]; }
+                catch (IOException) { }
+            }
+            Assert.NotNull(loaded);
+            Assert.True(note.Equals(loaded));
+        }
+        finally
+        {
+            UIEnvironment.Notifications.Remove(note);
+        }
+    }
+}
