@@ -1,0 +1,60 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using HostStandIn;
+using ValleTia.EnvironmentAPI;
+
+/// <summary>
+/// Starts the stand-in host once, on its own UI thread, and runs test code there.
+/// </summary>
+static class Host
+{
+    static MainForm _form;
+
+    public static MainForm Form => _form;
+
+    public static void Run(Action action)
+    {
+        if (_form == null || _form.IsDisposed)
+            Start();
+        Exception error = null;
+        _form.Invoke((MethodInvoker)(() =>
+        {
+            try { action(); }
+            catch (Exception e) { error = e; }
+        }));
+        if (error != null)
+            ExceptionDispatchInfo.Capture(error).Throw();
+    }
+
+    /// <summary>
+    /// Pumps messages until the condition holds or a few seconds pass.
+    /// </summary>
+    public static bool WaitFor(Func<bool> condition)
+    {
+        for (int i = 0; i < 200 && !condition(); i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(10);
+        }
+        return condition();
+    }
+
+    static void Start()
+    {
+        var ready = new ManualResetEventSlim();
+        var thread = new Thread(() =>
+        {
+            var form = new MainForm();
+            Setup.WindowManager = new WindowManager(form);
+            form.Load += (s, e) => ready.Set();
+            _form = form;
+            Application.Run(form);
+        });
+        thread.IsBackground = true;
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start();
+        ready.Wait();
+    }
+}
