@@ -462,9 +462,8 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
 
         /// <summary>
         /// The command is pushed before the handlers run, so that a handler which executes another
-        /// command sees a correct nesting of commands. Every call here must be paired with
-        /// RaiseExecutedCommand, which pops the entry. The push happens even when a handler cancels
-        /// the command.
+        /// command sees a correct nesting of commands. Every call here that is not cancelled must be
+        /// paired with RaiseExecutedCommand, which pops the entry; a cancelled command is popped here.
         /// </summary>
         internal static bool RaiseExecutingCommand(CommandBarControl ctl, Window target, ExecuteCommandReason reason)
         {
@@ -482,6 +481,8 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
             {
                 RaiseException(ex);
             }
+            if (args.Cancel)
+                _currentlyExecutingCommands.Pop();
             return args.Cancel;
         }
 
