@@ -41,6 +41,24 @@ static class Host
         return condition();
     }
 
+    /// <summary>
+    /// Finds the first menu item with the text on the main form's menu strip.
+    /// </summary>
+    public static ToolStripItem Item(string text) => Find(_form.CommandStrip.Items, text);
+
+    static ToolStripItem Find(ToolStripItemCollection items, string text)
+    {
+        foreach (ToolStripItem item in items)
+        {
+            if (item.Text == text)
+                return item;
+            var found = item is ToolStripDropDownItem d ? Find(d.DropDownItems, text) : null;
+            if (found != null)
+                return found;
+        }
+        return null;
+    }
+
     static void Start()
     {
         var ready = new ManualResetEventSlim();
@@ -48,6 +66,8 @@ static class Host
         {
             var form = new MainForm();
             Setup.WindowManager = new WindowManager(form);
+            Setup.CommandBarManager = new CommandBarManager(form);
+            Setup.StatusBarManager = new StatusBarManager(form);
             form.Load += (s, e) => ready.Set();
             _form = form;
             Application.Run(form);

@@ -12,11 +12,12 @@ using Xunit;
 
 public class WindowTests
 {
-    class Tool : ToolWindow
+    internal class Tool : ToolWindow
     {
         public int Executed;
+        public ExecuteCommandReason Reason;
         public Tool(string id) : base(id, new Control(), id) { }
-        public void OnExecute(object sender, ExecuteCommandEventArgs e) => Executed++;
+        public void OnExecute(object sender, ExecuteCommandEventArgs e) { Executed++; Reason = e.Reason; }
     }
 
     static object Group(ToolWindow w) => Setup.WindowManager.GetDockGroup(w);
@@ -330,7 +331,10 @@ public class WindowTests
         var timer = new Timer { Interval = 50 };
         timer.Tick += (s, e) =>
         {
-            var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == caption);
+            Form dialog = null;
+            for (int i = 0; i < Application.OpenForms.Count; i++)
+                if (Application.OpenForms[i].Text == caption)
+                    dialog = Application.OpenForms[i];
             var target = dialog?.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().FirstOrDefault(x => x.Text == button);
             if (target != null)
             {

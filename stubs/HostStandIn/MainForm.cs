@@ -63,6 +63,18 @@ namespace HostStandIn
             NotificationArea.BackColor = ((SolidBrush)ThemeColors.NotificationAreaBrush).Color;
         }
 
+        /// <summary>
+        /// Runs the command whose keyboard shortcut was pressed.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            CommandBarButton button = CommandBarButton.FromKeyboardShortcut(keyData);
+            if (button == null)
+                return base.ProcessCmdKey(ref msg, keyData);
+            button.Execute(ExecuteCommandReason.Shortcut);
+            return true;
+        }
+
         void OnIdle(object sender, EventArgs e)
         {
             UIEnvironment.RaiseIdle();

@@ -225,7 +225,8 @@ namespace HostStandIn
 
         public void UpdateUI()
         {
-            _form.Refresh();
+            (Setup.CommandBarManager as CommandBarManager)?.Rebuild();
+            (Setup.StatusBarManager as StatusBarManager)?.Rebuild();
         }
 
         public void SaveDockedWindowsConfiguration(TextWriter writer) => Save(writer, true);
@@ -319,6 +320,8 @@ namespace HostStandIn
         {
             _strips.Remove(strip);
             strip.Panel.Parent?.Controls.Remove(strip.Panel);
+            // A control that the caller gave is taken out first, so that it is not disposed.
+            strip.Panel.Controls.Clear();
             strip.Panel.Dispose();
             LayoutNotificationArea();
         }
