@@ -58,4 +58,23 @@ public class ThemeTests
             UIEnvironment.VisualStyle.Theme = Theme.Blue;
         }
     }
+
+    [Fact]
+    public void ThemeFontsAreScaledByTheFactor()
+    {
+        ThemeManager.InitFonts(1.5f);
+        try
+        {
+            Assert.Equal(12f, ThemeManager.DefaultFont.SizeInPoints);
+            Assert.True(ThemeManager.BoldFont.Bold);
+            Font font = ThemeManager.GetFont(9, true);
+            Assert.True(font.Bold);
+            Assert.Equal(13.5f, font.SizeInPoints);
+            Assert.False(ThemeManager.ThemeIsAero);
+        }
+        finally
+        {
+            ThemeManager.InitFonts(1f);
+        }
+    }
 }
