@@ -312,9 +312,11 @@ public class CommandTests
             Assert.Equal(new[] { "Copy" }, shown());
             Assert.Null(bold());
 
-            b.DefaultButton = open;
+            a.DefaultButton = copy;
+            b.DefaultButton = copy;
             UIEnvironment.ShowContextMenu(new object[] { "C.ctxA", "C.ctxB", null }, 10, 10);
-            Assert.Equal("Open", manager.Popup.Items.Count == 1 ? a.DefaultButton.Caption : null);
+            Assert.Equal("Copy", bold());
+            a.DefaultButton = open;
 
             var window = new WindowTests.Tool("C.ctx.window");
             UIEnvironment.GetContextMenu(typeof(WindowTests.Tool)).Controls.Add(close);
@@ -324,6 +326,7 @@ public class CommandTests
                 window.ActiveTab = true;
                 UIEnvironment.ShowContextMenu(new object[] { "C.ctxA" }, 10, 10);
                 Assert.Equal(new[] { "Close", "-", "Open", "Copy" }, shown());
+                Assert.Equal("Open", bold());
                 manager.Popup.Close();
             }
             finally
