@@ -337,6 +337,75 @@ public class CommandTests
     }
 
     [Fact]
+    public void AContextMenuWithoutADefaultButtonClearsNoOtherDefault()
+    {
+        Host.Run(() =>
+        {
+            var copy = new CommandBarButton("C.dflt.copy", "Copy") { DefaultEnabled = true };
+            var rename = new CommandBarButton("C.dflt.rename", "Rename") { DefaultEnabled = true };
+            var properties = new CommandBarButton("C.dflt.properties", "Properties") { DefaultEnabled = true };
+            var k1 = UIEnvironment.GetContextMenu("C.dfltK1");
+            var k2 = UIEnvironment.GetContextMenu("C.dfltK2");
+            k1.Controls.AddRange(new CommandBarControl[] { copy, rename });
+            k2.Controls.AddRange(new CommandBarControl[] { copy, rename });
+            var manager = (CommandBarManager)Setup.CommandBarManager;
+            Func<string> bold = () => manager.Popup.Items.Cast<ToolStripItem>().SingleOrDefault(i => i.Font.Bold)?.Text;
+
+            foreach (var (withDefault, without) in new[] { (k1, k2), (k2, k1) })
+            {
+                withDefault.DefaultButton = copy;
+                without.DefaultButton = null;
+                UIEnvironment.ShowContextMenu(new object[] { "C.dfltK1", "C.dfltK2" }, 10, 10);
+                Assert.Equal("Copy", bold());
+            }
+
+            var window = new ToolWindow("C.dflt.window");
+            var windowMenu = UIEnvironment.GetContextMenu("C.dflt.window");
+            windowMenu.Controls.Add(properties);
+            windowMenu.DefaultButton = properties;
+            k1.DefaultButton = null;
+            UIEnvironment.Windows.AddDocked(window, DockStyle.Left);
+            try
+            {
+                window.ActiveTab = true;
+                UIEnvironment.ShowContextMenu(new object[] { "C.dfltK1" }, 10, 10);
+                Assert.Equal("Properties", bold());
+                manager.Popup.Close();
+            }
+            finally
+            {
+                window.Close();
+            }
+        });
+    }
+
+    [Fact]
+    public void RemovingAComboItemBeforeTheSelectionKeepsTheSelectedItem()
+    {
+        Host.Run(() =>
+        {
+            int clicks = 0;
+            var click = new CommandBarButton("C.combo.remove.click", "Gamma", e => e.Enabled = true, e => clicks++);
+            var combo = new CommandBarComboBox("C.combo.remove");
+            var alpha = new CommandBarComboBoxItem("Alpha");
+            var gamma = new CommandBarComboBoxItem(click);
+            combo.Items.Add(alpha);
+            combo.Items.Add(new CommandBarComboBoxItem("Beta"));
+            combo.Items.Add(gamma);
+            OnRibbon(tab =>
+            {
+                combo.SelectedItem = gamma;
+                combo.Items.Remove(alpha);
+                Assert.Equal(1, combo.SelectedIndex);
+                Assert.Same(gamma, combo.SelectedItem);
+                Assert.Equal(1, clicks);
+                combo.Items.Remove(gamma);
+                Assert.Null(combo.SelectedItem);
+            }, combo);
+        });
+    }
+
+    [Fact]
     public void HoveringShowsHelpTextOrTheClickButtonsDisabledReason()
     {
         Host.Run(() =>

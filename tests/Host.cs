@@ -68,7 +68,7 @@ static class Host
             Setup.WindowManager = new WindowManager(form);
             Setup.CommandBarManager = new CommandBarManager(form);
             Setup.StatusBarManager = new StatusBarManager(form);
-            form.Load += (s, e) => ready.Set();
+            form.Shown += (s, e) => ready.Set();
             _form = form;
             Application.Run(form);
         });

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
 using Xunit;
 
@@ -51,19 +49,26 @@ public class NotificationTests
         UIEnvironment.Notifications.Add(note);
         try
         {
-            Notification loaded = null;
-            for (int i = 0; i < 100 && loaded == null; i++)
-            {
-                Thread.Sleep(50);
-                try { loaded = new NotificationCollection(false)["NotificationTests.Saved"]; }
-                catch (IOException) { }
-            }
+            Notification loaded = new NotificationCollection(false)["NotificationTests.Saved"];
             Assert.NotNull(loaded);
             Assert.True(note.Equals(loaded));
         }
         finally
         {
             UIEnvironment.Notifications.Remove(note);
+        }
+    }
+
+    [Fact]
+    public void EachChangeIsOnDiskWhenItReturns()
+    {
+        for (int i = 0; i < 5; i++)
+        {
+            var note = Note("Round", "NotificationTests.Round", NotificationPersistence.User);
+            UIEnvironment.Notifications.Add(note);
+            Assert.NotNull(new NotificationCollection(false)["NotificationTests.Round"]);
+            UIEnvironment.Notifications.Remove(note);
+            Assert.Null(new NotificationCollection(false)["NotificationTests.Round"]);
         }
     }
 }

@@ -115,6 +115,36 @@ public class WindowTests
         });
     }
 
+    class Pane : Control
+    {
+        public void OnUpdate(object sender, UpdateCommandUIEventArgs e) => e.Enabled = true;
+    }
+
+    [Fact]
+    public void CloseDropsTheUpdateHandlersOfTheWindowsControl()
+    {
+        Host.Run(() =>
+        {
+            var pane = new Pane();
+            var tool = new ToolWindow("W.closing.pane", pane, "Pane");
+            var button = new CommandBarButton("W.closing.pane.button");
+            UIEnvironment.CommandBarControls.Add(button);
+            button.UpdateCommandUI += pane.OnUpdate;
+            UIEnvironment.Windows.AddDocked(tool, DockStyle.Left);
+            tool.ActiveTab = true;
+            try
+            {
+                Assert.True(button.IsEnabled);
+                tool.Close();
+                Assert.False(button.IsEnabled);
+            }
+            finally
+            {
+                UIEnvironment.CommandBarControls.Remove(button);
+            }
+        });
+    }
+
     [Fact]
     public void ActivatingWindowsRaisesTheChangedEvents()
     {

@@ -488,10 +488,9 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
             // enumerated.
             var _delegatesToRemove = new List<Delegate>();
 
-            // Only a direct Target match is tested here, unlike the Window.Control check used for
-            // delegates.
+            // The same test as for the delegates: the window itself or the window's control.
             foreach (Delegate deleg in _listUpdateCommandUI)
-                if (deleg.Target == wnd)
+                if (deleg.Target == wnd || deleg.Target == wnd.Control)
                     _delegatesToRemove.Add(deleg);
 
             foreach (Delegate deleg in _delegatesToRemove)

@@ -121,7 +121,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
     {
         private int _width;
 
-        private int _selIndex;
+        internal int _selIndex;
 
         private readonly CommandBarComboBoxItemCollection _items;
 

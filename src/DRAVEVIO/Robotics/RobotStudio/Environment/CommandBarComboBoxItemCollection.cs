@@ -78,11 +78,15 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
             }
             // Clearing the selection first prevents SelectedIndex from pointing past the shortened
             // list; selecting -1 runs no click button.
+            int index = _listItems.IndexOf(item);
             if (item == _combo.SelectedItem)
             {
-                // Items after a removed selection shift down, but a different selection index is
-                // left unchanged.
                 _combo.SelectedIndex = -1;
+            }
+            else if (index < _combo.SelectedIndex)
+            {
+                // The selected item moves down with its index; its click button is not run again.
+                _combo._selIndex--;
             }
             _listItems.Remove(item);
             item.SetComboBox(null);

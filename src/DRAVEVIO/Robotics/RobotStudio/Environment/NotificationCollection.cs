@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading.Tasks;
 
 namespace DRAVEVIO.Robotics.RobotStudio.Environment
 {
@@ -94,14 +93,12 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         }
 
         /// <summary>
-        /// This is async void, so callers cannot await it and exceptions are caught here. Two quick
-        /// saves to the same file may finish in either order.
+        /// Writes on the caller's thread, so saves happen one at a time in the order of the changes
+        /// and the file is on disk when the change returns. Exceptions are caught here.
         /// </summary>
-        internal async void SaveToDisk(string file, NotificationPersistence type)
+        internal void SaveToDisk(string file, NotificationPersistence type)
         {
             IEnumerable<Notification> notifictions = _list.Where(n => n.Persistence == type);
-            // Serialization runs before the first await, on the caller's thread, so the snapshot
-            // of the list is taken before the call returns.
             string json = JsonConvert.SerializeObject(notifictions, _jsonSettings);
 
             try
@@ -115,7 +112,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
                     fileInfo.Directory.Create();
                 }
 
-                await Task.Run(() => File.WriteAllText(file, json)).ConfigureAwait(false);
+                File.WriteAllText(file, json);
             }
             catch (Exception e)
             {

@@ -686,14 +686,14 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
                 {
                     CommandBarContextPopup popup = GetContextMenu(selType);
                     menus.Add(popup);
-                    // The combined default button survives only if every type's menu has the same
-                    // default. For example, if A defaults to Open and B to Delete, the default is
-                    // cleared at the end.
+                    // The combined default button survives only if every type's menu that has a
+                    // default has the same one. For example, if A defaults to Open and B to Delete,
+                    // the default is cleared at the end; a menu without a default clears nothing.
                     if (combined.DefaultButton == null)
                     {
                         combined.DefaultButton = popup.DefaultButton;
                     }
-                    else if (combined.DefaultButton != popup.DefaultButton)
+                    else if (popup.DefaultButton != null && combined.DefaultButton != popup.DefaultButton)
                     {
                         sameDefault = false;
                     }
@@ -738,7 +738,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
                         {
                             popup.DefaultButton = combined.DefaultButton;
                         }
-                        else if (popup.DefaultButton != combined.DefaultButton)
+                        else if (combined.DefaultButton != null && popup.DefaultButton != combined.DefaultButton)
                         {
                             sameDefault = false;
                         }
