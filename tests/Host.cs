@@ -62,19 +62,30 @@ static class Host
     static void Start()
     {
         var ready = new ManualResetEventSlim();
+        Exception error = null;
         var thread = new Thread(() =>
         {
-            var form = new MainForm();
-            Setup.WindowManager = new WindowManager(form);
-            Setup.CommandBarManager = new CommandBarManager(form);
-            Setup.StatusBarManager = new StatusBarManager(form);
-            form.Shown += (s, e) => ready.Set();
-            _form = form;
-            Application.Run(form);
+            try
+            {
+                var form = new MainForm();
+                Setup.WindowManager = new WindowManager(form);
+                Setup.CommandBarManager = new CommandBarManager(form);
+                Setup.StatusBarManager = new StatusBarManager(form);
+                form.Shown += (s, e) => ready.Set();
+                _form = form;
+                Application.Run(form);
+            }
+            catch (Exception e)
+            {
+                error = e;
+                ready.Set();
+            }
         });
         thread.IsBackground = true;
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start();
         ready.Wait();
+        if (error != null)
+            ExceptionDispatchInfo.Capture(error).Throw();
     }
 }

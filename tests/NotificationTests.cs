@@ -42,33 +42,39 @@ public class NotificationTests
     [Fact]
     public void UserNotificationsAreReadBackByANewCollection()
     {
-        var note = new Notification("Saved", NotificationIcon.Update, NotificationPersistence.User, "NotificationTests.Saved",
-            new NotificationFormattedText(new NotificationTextRun("bold", System.Drawing.Color.Red, bold: true)),
-            new NotificationUrlLink("link", "https://localhost/"),
-            new NotificationActionLink("act", "tag"));
-        UIEnvironment.Notifications.Add(note);
-        try
+        Host.Run(() =>
         {
-            Notification loaded = new NotificationCollection(false)["NotificationTests.Saved"];
-            Assert.NotNull(loaded);
-            Assert.True(note.Equals(loaded));
-        }
-        finally
-        {
-            UIEnvironment.Notifications.Remove(note);
-        }
+            var note = new Notification("Saved", NotificationIcon.Update, NotificationPersistence.User, "NotificationTests.Saved",
+                new NotificationFormattedText(new NotificationTextRun("bold", System.Drawing.Color.Red, bold: true)),
+                new NotificationUrlLink("link", "https://localhost/"),
+                new NotificationActionLink("act", "tag"));
+            UIEnvironment.Notifications.Add(note);
+            try
+            {
+                Notification loaded = new NotificationCollection(false)["NotificationTests.Saved"];
+                Assert.NotNull(loaded);
+                Assert.True(note.Equals(loaded));
+            }
+            finally
+            {
+                UIEnvironment.Notifications.Remove(note);
+            }
+        });
     }
 
     [Fact]
     public void EachChangeIsOnDiskWhenItReturns()
     {
-        for (int i = 0; i < 5; i++)
+        Host.Run(() =>
         {
-            var note = Note("Round", "NotificationTests.Round", NotificationPersistence.User);
-            UIEnvironment.Notifications.Add(note);
-            Assert.NotNull(new NotificationCollection(false)["NotificationTests.Round"]);
-            UIEnvironment.Notifications.Remove(note);
-            Assert.Null(new NotificationCollection(false)["NotificationTests.Round"]);
-        }
+            for (int i = 0; i < 5; i++)
+            {
+                var note = Note("Round", "NotificationTests.Round", NotificationPersistence.User);
+                UIEnvironment.Notifications.Add(note);
+                Assert.NotNull(new NotificationCollection(false)["NotificationTests.Round"]);
+                UIEnvironment.Notifications.Remove(note);
+                Assert.Null(new NotificationCollection(false)["NotificationTests.Round"]);
+            }
+        });
     }
 }

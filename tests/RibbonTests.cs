@@ -8,7 +8,7 @@ using Xunit;
 
 public class RibbonTests
 {
-    static string[] TabsShown() => Host.Form.CommandStrip.Items.Cast<ToolStripItem>().Skip(1).Select(i => i.Text).ToArray();
+    static string[] TabsShown() => Host.Form.CommandStrip.Items.Cast<ToolStripItem>().Where(i => i.Tag is RibbonTab).Select(i => i.Text).ToArray();
 
     static void RemoveAll(params RibbonTab[] tabs)
     {

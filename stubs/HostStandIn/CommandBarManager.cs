@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
 using ValleTia.EnvironmentAPI;
@@ -20,6 +21,9 @@ namespace HostStandIn
         readonly MainForm _form;
         readonly Dictionary<CommandBarControl, ToolStripItem> _items = new Dictionary<CommandBarControl, ToolStripItem>();
         readonly List<StandAloneToolBar> _toolBars = new List<StandAloneToolBar>();
+        readonly ConditionalWeakTable<ToolStripItem, Action> _track = new ConditionalWeakTable<ToolStripItem, Action>();
+        readonly ToolStripMenuItem _notifications = new ToolStripMenuItem { Alignment = ToolStripItemAlignment.Right };
+        ToolStripItem _hovered;
         Panel _backstage;
         bool _busy;
         bool _dirty;
@@ -32,10 +36,17 @@ namespace HostStandIn
             _form = form;
             UIEnvironment.ActiveRibbonTabChanged += (s, e) => MarkActiveTab();
             UIEnvironment.ApplicationMenu.ActiveBackstageControlChanged += (s, e) => BackstageVisibleChanged();
+            UIEnvironment.VisualStyle.ThemeChanged += (s, e) => Rebuild();
+            UIEnvironment.Notifications.CollectionChanged += (s, e) => FillNotifications();
+            _notifications.DropDownOpening += (s, e) => UIEnvironment.Notifications.SetNotificationsRead();
+            FillNotifications();
             Application.Idle += (s, e) =>
             {
                 if (_dirty && !_busy)
                     Rebuild();
+                // As a host does, the toolbars take their state from UpdateCommandUI while idle.
+                foreach (var toolBar in _toolBars.Where(t => !t.IsDisposed))
+                    UpdateStates(toolBar.Items);
             };
             Rebuild();
             BackstageVisibleChanged();
@@ -76,8 +87,7 @@ namespace HostStandIn
                 foreach (RibbonTab tab in tabs)
                 {
                     var item = new ToolStripMenuItem(tab.Caption) { Tag = tab };
-                    if (tab.Flash)
-                        item.BackColor = ThemeColors.FlashTabColor;
+                    TrackMouse(item.DropDown);
                     item.DropDownOpening += (s, e) =>
                     {
                         UIEnvironment.ActiveRibbonTab = tab;
@@ -88,11 +98,13 @@ namespace HostStandIn
                         foreach (RibbonGroup group in tab.Groups)
                         {
                             item.DropDownItems.Add(Header(group.Caption));
-                            AddItems(item.DropDownItems, group, group.Controls);
+                            // The groups are shown at full size only: the first of each control's visibilities.
+                            AddItems(item.DropDownItems, group, group.Controls.Where(c => group.GetControlVisibility(c)[0]));
                         }
                     }
                     strip.Add(item);
                 }
+                strip.Add(_notifications);
                 MarkActiveTab();
                 foreach (var toolBar in _toolBars.ToList())
                 {
@@ -111,7 +123,45 @@ namespace HostStandIn
         void MarkActiveTab()
         {
             foreach (ToolStripMenuItem item in _form.CommandStrip.Items)
+            {
                 item.Checked = item.Tag != null && item.Tag == UIEnvironment.ActiveRibbonTab;
+                // A tab flashes only while it is not active.
+                item.BackColor = item.Tag is RibbonTab tab && tab.Flash && !item.Checked ? ThemeColors.FlashTabColor : Color.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Lists the notifications on the Notifications menu, whose text counts the new ones.
+        /// </summary>
+        void FillNotifications()
+        {
+            _notifications.Text = $"Notifications ({UIEnvironment.Notifications.Count(n => n.IsNew)})";
+            _notifications.DropDownItems.Clear();
+            foreach (Notification notification in UIEnvironment.Notifications)
+            {
+                if (_notifications.DropDownItems.Count > 0)
+                    _notifications.DropDownItems.Add(new ToolStripSeparator());
+                _notifications.DropDownItems.Add(Header(notification.Title));
+                foreach (NotificationItem entry in notification.Items)
+                {
+                    switch (entry)
+                    {
+                        case NotificationText text:
+                            _notifications.DropDownItems.Add(new ToolStripLabel(text.Text));
+                            break;
+                        case NotificationFormattedText formatted:
+                            _notifications.DropDownItems.Add(new ToolStripLabel(string.Concat(formatted.Runs.Select(r => r.Text))));
+                            break;
+                        case NotificationActionLink action:
+                            _notifications.DropDownItems.Add(action.Text, null, (s, e) => UIEnvironment.Notifications.RaiseLinkClicked(notification, action.Tag));
+                            break;
+                        case NotificationUrlLink url:
+                            // No browser here: the status bar shows the address.
+                            _notifications.DropDownItems.Add(url.Text, null, (s, e) => UIEnvironment.StatusBar.Text = url.Url);
+                            break;
+                    }
+                }
+            }
         }
 
         static ToolStripItem Header(string caption)
@@ -152,7 +202,8 @@ namespace HostStandIn
                     item = CreateCombo(combo);
                     break;
                 case CommandBarPopup popup:
-                    var menu = new ToolStripMenuItem(popup.Caption, popup.Image);
+                    var menu = new ToolStripMenuItem(popup.Caption, popup.ThemedImage);
+                    TrackMouse(menu.DropDown);
                     AddItems(menu.DropDownItems, popup, popup.Controls);
                     if (popup is CommandBarGalleryPopup gallery)
                         AddItems(menu.DropDownItems, popup, gallery.GalleryControls);
@@ -161,13 +212,13 @@ namespace HostStandIn
                     item = menu;
                     break;
                 case CommandBarButtonGroup group:
-                    var groupMenu = new ToolStripMenuItem(string.IsNullOrEmpty(group.Caption) ? group.Id : group.Caption, group.Image);
+                    var groupMenu = new ToolStripMenuItem(string.IsNullOrEmpty(group.Caption) ? group.Id : group.Caption, group.ThemedImage);
                     FillGroup(groupMenu, group);
                     groupMenu.DropDownOpening += (s, e) => FillGroup(groupMenu, group);
                     item = groupMenu;
                     break;
                 case CommandBarButton button:
-                    item = new ToolStripMenuItem(button.Caption, button.Image);
+                    item = new ToolStripMenuItem(button.Caption, button.ThemedImage);
                     item.Click += (s, e) => button.Execute(ExecuteCommandReason.Activated);
                     break;
                 default:
@@ -175,7 +226,7 @@ namespace HostStandIn
                     break;
             }
             item.Tag = control;
-            item.MouseEnter += (s, e) => Track(container, control, item.Enabled);
+            Trackable(item, container, control);
             if (!_items.ContainsKey(control))
                 _items[control] = item;
             return item;
@@ -282,6 +333,37 @@ namespace HostStandIn
         }
 
         /// <summary>
+        /// Tracks the control when the pointer enters its item.
+        /// </summary>
+        void Trackable(ToolStripItem item, ICommandBarControlContainer container, CommandBarControl control)
+        {
+            _track.Add(item, () => Track(container, control, item.Enabled));
+            item.MouseEnter += (s, e) => Hover(item);
+        }
+
+        /// <summary>
+        /// Mono raises no MouseEnter for a disabled item, so the strip's MouseMove finds the item
+        /// under the pointer too.
+        /// </summary>
+        void TrackMouse(ToolStrip strip)
+        {
+            strip.MouseMove += (s, e) => Hover(strip.GetItemAt(e.Location));
+            strip.MouseLeave += (s, e) => _hovered = null;
+        }
+
+        /// <summary>
+        /// Tracks an item once each time the pointer enters it.
+        /// </summary>
+        void Hover(ToolStripItem item)
+        {
+            if (item == _hovered)
+                return;
+            _hovered = item;
+            if (item != null && _track.TryGetValue(item, out var track))
+                track();
+        }
+
+        /// <summary>
         /// Shows the help text, or the reason a control is disabled, in the status bar.
         /// </summary>
         void Track(ICommandBarControlContainer container, CommandBarControl control, bool enabled)
@@ -306,13 +388,22 @@ namespace HostStandIn
 
         public void RibbonTabsChanged() => Rebuild();
 
-        public void VisibleContextTabGroupsChanged() => Rebuild();
+        public void VisibleContextTabGroupsChanged()
+        {
+            // As a ribbon does, a contextual tab that goes away makes the last non-contextual tab active.
+            RibbonTab active = UIEnvironment.ActiveRibbonTab;
+            if (active != null && !UIEnvironment.RibbonTabs.Contains(active)
+                && !UIEnvironment.VisibleRibbonContextualTabs.Cast<RibbonContextTabGroup>().Any(g => g.RibbonTabs.Contains(active)))
+                UIEnvironment.ActiveRibbonTab = UIEnvironment.ActiveNonContextualRibbonTab;
+            Rebuild();
+        }
 
         public void RibbonMinimizedChanged() => Rebuild();
 
         public Control CreateStandAloneToolBar(CommandBar cmdBar)
         {
             var toolBar = new StandAloneToolBar(cmdBar);
+            TrackMouse(toolBar);
             _toolBars.Add(toolBar);
             Fill(toolBar);
             return toolBar;
@@ -327,9 +418,9 @@ namespace HostStandIn
                     continue;
                 if (control is CommandBarButton button)
                 {
-                    var item = new ToolStripButton(button.Caption, button.Image) { Tag = button };
+                    var item = new ToolStripButton(button.Caption, button.ThemedImage) { Tag = button };
                     item.Click += (s, e) => button.Execute(ExecuteCommandReason.Activated);
-                    item.MouseEnter += (s, e) => Track(toolBar.CommandBar, button, item.Enabled);
+                    Trackable(item, toolBar.CommandBar, button);
                     _items[button] = item;
                     toolBar.Items.Add(item);
                 }
@@ -345,6 +436,7 @@ namespace HostStandIn
         {
             Popup?.Dispose();
             Popup = new ContextMenuStrip();
+            TrackMouse(Popup);
             AddItems(Popup.Items, popup, popup.Controls);
             UpdateStates(Popup.Items);
             foreach (ToolStripItem item in Popup.Items)
@@ -363,6 +455,9 @@ namespace HostStandIn
         {
             if (_items.TryGetValue(control, out var item))
                 item.PerformClick();
+            // A minimized ribbon shows no items: the control's command runs as its item would run it.
+            else if (UIEnvironment.RibbonMinimized)
+                (control as CommandBarButton ?? (control as CommandBarPopup)?.ClickButton)?.Execute(ExecuteCommandReason.Activated);
         }
 
         public void BackstageVisibleChanged()

@@ -25,7 +25,7 @@ namespace HostStandIn
             Documents = new TabControl { Dock = DockStyle.Fill, ShowToolTips = true };
             NotificationArea = new Panel { Dock = DockStyle.Top, Height = 0 };
             CommandStrip = new MenuStrip { Dock = DockStyle.Top };
-            StatusStrip = new StatusStrip();
+            StatusStrip = new StatusStrip { ShowItemToolTips = true };
             CaptionPicture = new PictureBox { Anchor = AnchorStyles.Top | AnchorStyles.Right, SizeMode = PictureBoxSizeMode.Zoom, Visible = false };
             CaptionPicture.SetBounds(ClientSize.Width - 20, 2, 16, 16);
             // Docking runs from the last control to the first: the strips first, the documents last.
@@ -81,23 +81,19 @@ namespace HostStandIn
         }
 
         /// <summary>
-        /// Cancels closing when an Exiting handler asks for it.
+        /// Cancels closing when an Exiting handler asks for it; otherwise raises Exited and waits
+        /// for the tasks that its handlers add. This is done here, not on FormClosed, since Mono's
+        /// Application.Exit disposes the form without FormClosed.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
             if (!e.Cancel)
                 e.Cancel = UIEnvironment.RaiseExiting();
-        }
-
-        /// <summary>
-        /// Waits for the tasks that the Exited handlers add.
-        /// </summary>
-        protected override void OnFormClosed(FormClosedEventArgs e)
-        {
+            if (e.Cancel)
+                return;
             Application.Idle -= OnIdle;
             Task.WaitAll(UIEnvironment.RaiseExited().ToArray());
-            base.OnFormClosed(e);
         }
     }
 }

@@ -63,13 +63,19 @@ namespace HostStandIn
             }
             item.AutoSize = pane.AutoSize && pane.AutoSizeMode == AutoSizeMode.GrowAndShrink;
             if (!item.AutoSize)
-                item.Width = pane.AutoSize ? Math.Max(pane.Width, item.GetPreferredSize(Size.Empty).Width) : pane.Width;
+                item.Width = pane.AutoSize ? Math.Max(pane.Width, TextRenderer.MeasureText(item.Text, item.Font).Width + item.Padding.Horizontal) : pane.Width;
             if (!pane.BackColor.IsEmpty)
                 item.BackColor = pane.BackColor;
             if (!pane.ForeColor.IsEmpty)
                 item.ForeColor = pane.ForeColor;
             item.ToolTipText = pane.ToolTip;
             item.AccessibleName = pane.AccessibleName;
+            // The library sends no callback for these two, so they are read again before the tip shows.
+            item.MouseEnter += (s, e) =>
+            {
+                item.ToolTipText = pane.ToolTip;
+                item.AccessibleName = pane.AccessibleName;
+            };
             item.Tag = pane;
             item.DoubleClickEnabled = true;
             item.Click += (s, e) => pane.RaiseClick();

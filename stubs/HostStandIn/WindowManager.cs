@@ -337,6 +337,9 @@ namespace HostStandIn
 
         public void WindowModeChanged(DocumentWindow wnd)
         {
+            // A window not added yet floats when it is added.
+            if (!_slots.ContainsKey(wnd))
+                return;
             if (wnd.WindowMode == DocumentWindowMode.Floating)
                 Float(wnd);
             else
