@@ -164,6 +164,11 @@ namespace HostStandIn
             }
         }
 
+        static Image ImageOf(CommandBarControl control)
+        {
+            return UIEnvironment.VisualStyle.IsDarkTheme ? control.ThemedImage : control.Image;
+        }
+
         static ToolStripItem Header(string caption)
         {
             var header = new ToolStripMenuItem(caption) { Enabled = false };
@@ -202,7 +207,7 @@ namespace HostStandIn
                     item = CreateCombo(combo);
                     break;
                 case CommandBarPopup popup:
-                    var menu = new ToolStripMenuItem(popup.Caption, popup.ThemedImage);
+                    var menu = new ToolStripMenuItem(popup.Caption, ImageOf(popup));
                     TrackMouse(menu.DropDown);
                     AddItems(menu.DropDownItems, popup, popup.Controls);
                     if (popup is CommandBarGalleryPopup gallery)
@@ -212,13 +217,13 @@ namespace HostStandIn
                     item = menu;
                     break;
                 case CommandBarButtonGroup group:
-                    var groupMenu = new ToolStripMenuItem(string.IsNullOrEmpty(group.Caption) ? group.Id : group.Caption, group.ThemedImage);
+                    var groupMenu = new ToolStripMenuItem(string.IsNullOrEmpty(group.Caption) ? group.Id : group.Caption, ImageOf(group));
                     FillGroup(groupMenu, group);
                     groupMenu.DropDownOpening += (s, e) => FillGroup(groupMenu, group);
                     item = groupMenu;
                     break;
                 case CommandBarButton button:
-                    item = new ToolStripMenuItem(button.Caption, button.ThemedImage);
+                    item = new ToolStripMenuItem(button.Caption, ImageOf(button));
                     item.Click += (s, e) => button.Execute(ExecuteCommandReason.Activated);
                     break;
                 default:
@@ -418,7 +423,7 @@ namespace HostStandIn
                     continue;
                 if (control is CommandBarButton button)
                 {
-                    var item = new ToolStripButton(button.Caption, button.ThemedImage) { Tag = button };
+                    var item = new ToolStripButton(button.Caption, ImageOf(button)) { Tag = button };
                     item.Click += (s, e) => button.Execute(ExecuteCommandReason.Activated);
                     Trackable(item, toolBar.CommandBar, button);
                     _items[button] = item;
