@@ -189,6 +189,17 @@ public class CommandTests
             Assert.Throws<ArgumentException>(() => other.Controls.Add(new CommandBarButton("C.reg.button")));
             Assert.Throws<ArgumentException>(() => other.Controls.Add("C.reg.missing"));
             Assert.Throws<NotSupportedException>(() => UIEnvironment.CommandBarControls.Add("C.reg.button"));
+
+            // Before the host hands in its manager, a popup can still be emptied.
+            var manager = Setup.CommandBarManager;
+            Setup.CommandBarManager = null;
+            try
+            {
+                var early = new CommandBarPopup("C.reg.early", "Early", new CommandBarButton("C.reg.early.button"));
+                early.Controls.Remove("C.reg.early.button");
+                Assert.Equal(0, early.Controls.Count);
+            }
+            finally { Setup.CommandBarManager = manager; }
         });
     }
 

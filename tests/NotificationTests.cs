@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using DRAVEVIO.Robotics.RobotStudio.Environment;
+using ValleTia.EnvironmentAPI;
 using Xunit;
 
 public class NotificationTests
@@ -59,7 +60,31 @@ public class NotificationTests
             {
                 UIEnvironment.Notifications.Remove(note);
             }
+
+            // A link type of another assembly can't be saved: that is reported, and the add stands.
+            var addIn = new Notification("AddIn", NotificationIcon.Information, NotificationPersistence.User, "NotificationTests.AddIn", new AddInLink());
+            Exception reported = null;
+            ExceptionEventHandler handler = (s, e) => reported = e.Exception;
+            UIEnvironmentInternal.Exception += handler;
+            try
+            {
+                UIEnvironment.Notifications.Add(addIn);
+                Assert.IsType<ArgumentException>(reported);
+                Assert.Same(addIn, UIEnvironment.Notifications["NotificationTests.AddIn"]);
+            }
+            finally
+            {
+                UIEnvironmentInternal.Exception -= handler;
+                UIEnvironment.Notifications.Remove(addIn);
+            }
         });
+    }
+
+    class AddInLink : NotificationLink
+    {
+        public AddInLink() : base("add-in") { }
+
+        internal override bool Equals(NotificationItem other) => other is AddInLink;
     }
 
     [Fact]

@@ -169,11 +169,12 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
             set
             {
                 // Old keys are removed first, so a key kept in the new array is re-registered to
-                // this button afterwards.
+                // this button afterwards. A key that another button has claimed since stays its.
                 if (_shortcuts != null)
                 {
                     foreach (Keys key in _shortcuts)
-                        _shortcutDictionary.Remove(key);
+                        if (_shortcutDictionary.TryGetValue(key, out CommandBarButton owner) && owner == this)
+                            _shortcutDictionary.Remove(key);
                 }
                 _shortcuts = value;
                 if (_shortcuts != null)

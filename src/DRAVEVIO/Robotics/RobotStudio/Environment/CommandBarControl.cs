@@ -417,10 +417,10 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         internal virtual void RemoveParent(ICommandBarControlContainer parent)
         {
             _parents.Remove(parent);
-            // The manager is told about removal only when the last parent goes, and no null check
-            // on the manager is made here.
+            // The manager is told about removal only when the last parent goes, and only once it
+            // exists: controls can lose their parents during startup, before the manager is set.
             if (_parents.Count == 0)
-                EnvironmentAPI.Setup.CommandBarManager.CommandBarControlRemoved(this);
+                EnvironmentAPI.Setup.CommandBarManager?.CommandBarControlRemoved(this);
 
             var container = this as ICommandBarControlContainer;
             if (container != null)

@@ -98,11 +98,10 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         /// </summary>
         internal void SaveToDisk(string file, NotificationPersistence type)
         {
-            IEnumerable<Notification> notifictions = _list.Where(n => n.Persistence == type);
-            string json = JsonConvert.SerializeObject(notifictions, _jsonSettings);
-
             try
             {
+                IEnumerable<Notification> notifictions = _list.Where(n => n.Persistence == type);
+                string json = JsonConvert.SerializeObject(notifictions, _jsonSettings);
                 FileInfo fileInfo = new FileInfo(file);
 
                 // The DRAVEVIO\RobotStudio folder may not exist on first run; WriteAllText would
