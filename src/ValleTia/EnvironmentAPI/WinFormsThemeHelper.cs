@@ -70,6 +70,12 @@ namespace ValleTia.EnvironmentAPI
         private static extern IntPtr GetWindowDC(IntPtr hWnd);
 
         /// <summary>
+        /// Releases a DC obtained from GetWindowDC.
+        /// </summary>
+        [DllImport("user32")]
+        private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
+        /// <summary>
         /// Used to get a GDI draw context for the caption bar.
         /// </summary>
         /// <remarks>
@@ -226,9 +232,10 @@ namespace ValleTia.EnvironmentAPI
             else if (ctl is ComboBox cb)
             {
                 cb.FlatStyle = FlatStyle.Flat;
-                // A disabled combo uses DropDownList. The style is set again whenever Enabled
-                // changes.
-                cb.DropDownStyle = cb.Enabled ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
+                // A disabled combo uses DropDownList, and a list-only one keeps it. The style is set
+                // again whenever Enabled changes.
+                bool listOnly = cb.DropDownStyle == ComboBoxStyle.DropDownList;
+                cb.DropDownStyle = cb.Enabled && !listOnly ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
                 cb.BackColor = wndBk;
                 cb.ForeColor = wndFg;
                 // Changing DropDownStyle recreates the native window, so the old ComboBoxNative is
@@ -236,7 +243,7 @@ namespace ValleTia.EnvironmentAPI
                 // RegisterNativeWindow would throw on the duplicate key.
                 cb.EnabledChanged += (s, e) =>
                 {
-                    cb.DropDownStyle = cb.Enabled ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
+                    cb.DropDownStyle = cb.Enabled && !listOnly ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
                     // The only way to change forecolor appears to be to replace the sub-control window.
                     if (_nativeWindows.TryGetValue(ctl, out NativeWindow w))
                     {
@@ -348,8 +355,8 @@ namespace ValleTia.EnvironmentAPI
         }
 
         /// <summary>
-        /// Fills the clip area with the parent background, then draws a border 6 logical pixels
-        /// lower so its top edge runs through the caption. A strip behind the caption is then
+        /// Fills the clip area with the parent background, then draws the group box's border 6
+        /// logical pixels lower so its top edge runs through the caption. A strip behind the caption is then
         /// cleared and the text drawn at x = 6.
         /// </summary>
         private static void Gb_Paint(Object sender, PaintEventArgs e)
@@ -358,7 +365,7 @@ namespace ValleTia.EnvironmentAPI
             SolidBrush b = new SolidBrush(gb.Parent.BackColor);
             e.Graphics.FillRectangle(b, e.ClipRectangle);
 
-            Rectangle groupBoxRect = e.ClipRectangle;
+            Rectangle groupBoxRect = gb.ClientRectangle;
             groupBoxRect.Y += DpiSupport.Adjust(6); // Move the rect down so we get paint the border over the text
             // At 100% scale the rectangle starts 6 down and is 7 shorter: 6 for the offset plus 1,
             // because DrawRectangle reaches one pixel past width and height. The width loses 1 for
@@ -445,6 +452,7 @@ namespace ValleTia.EnvironmentAPI
                             }
                         }
                     }
+                    ReleaseDC(Handle, ptr);
                 }
             }
         }
@@ -500,6 +508,7 @@ namespace ValleTia.EnvironmentAPI
                             }
                         }
                     }
+                    ReleaseDC(Handle, ptr);
                 }
             }
         }
@@ -544,6 +553,7 @@ namespace ValleTia.EnvironmentAPI
                             g.DrawRectangle(solid, 1, 1, _tb.Width - 3, _tb.Height - 3);
                         }
                     }
+                    ReleaseDC(Handle, ptr);
                 }
             }
         }
@@ -583,6 +593,7 @@ namespace ValleTia.EnvironmentAPI
                             g.DrawRectangle(solid, 1, 1, _list.Width - 3, _list.Height - 3);
                         }
                     }
+                    ReleaseDC(Handle, ptr);
                 }
             }
         }
