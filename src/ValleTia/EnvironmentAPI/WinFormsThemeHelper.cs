@@ -356,8 +356,8 @@ namespace ValleTia.EnvironmentAPI
 
         /// <summary>
         /// Fills the clip area with the parent background, then draws the group box's border 6
-        /// logical pixels lower so its top edge runs through the caption. A strip behind the caption is then
-        /// cleared and the text drawn at x = 6.
+        /// logical pixels lower so its top edge runs through the caption. A strip behind the
+        /// caption is then cleared and the text drawn at x = 6.
         /// </summary>
         private static void Gb_Paint(Object sender, PaintEventArgs e)
         {
