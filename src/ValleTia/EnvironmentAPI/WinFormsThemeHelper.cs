@@ -28,7 +28,7 @@ namespace ValleTia.EnvironmentAPI
         /// Controls passed to RegisterControl. The recursion skips children that are roots
         /// themselves, so each root is styled only by its own registration.
         /// </summary>
-        static readonly System.Collections.Generic.HashSet<Control> _rootControls = new System.Collections.Generic.HashSet<Control>();
+        static readonly HashSet<Control> _rootControls = new HashSet<Control>();
         /// <summary>
         /// Exact runtime types that theme themselves. They and their whole subtree are skipped;
         /// subclasses are not matched.

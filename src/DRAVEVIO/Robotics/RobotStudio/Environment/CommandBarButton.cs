@@ -124,8 +124,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         /// <returns>The CommandBarButton, or null.</returns>
         public static CommandBarButton FromID(string id)
         {
-            var control = UIEnvironment.CommandBarControls[id];
-            return control as CommandBarButton;
+            return UIEnvironment.CommandBarControls[id] as CommandBarButton;
         }
 
         /// <summary>

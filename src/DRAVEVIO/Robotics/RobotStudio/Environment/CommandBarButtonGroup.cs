@@ -31,8 +31,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         /// <returns>The CommandBarButtonGroup, or null.</returns>
         public static CommandBarButtonGroup FromID(string id)
         {
-            var control = UIEnvironment.CommandBarControls[id];
-            return control as CommandBarButtonGroup;
+            return UIEnvironment.CommandBarControls[id] as CommandBarButtonGroup;
         }
 
         /// <summary>

@@ -147,8 +147,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         /// <returns>the command bar combo box</returns>
         public static CommandBarComboBox FromID(string id)
         {
-            var control = UIEnvironment.CommandBarControls[id];
-            return control as CommandBarComboBox;
+            return UIEnvironment.CommandBarControls[id] as CommandBarComboBox;
         }
 
         /// <summary>

@@ -407,9 +407,9 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
             var container = this as ICommandBarControlContainer;
             if (container != null)
             {
-                foreach (object control in container.Controls)
+                foreach (CommandBarControl control in container.Controls)
                 {
-                    ((CommandBarControl)control).AddParent(container);
+                    control.AddParent(container);
                 }
             }
         }
@@ -425,9 +425,9 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
             var container = this as ICommandBarControlContainer;
             if (container != null)
             {
-                foreach (object control in container.Controls)
+                foreach (CommandBarControl control in container.Controls)
                 {
-                    ((CommandBarControl)control).RemoveParent(container);
+                    control.RemoveParent(container);
                 }
             }
         }

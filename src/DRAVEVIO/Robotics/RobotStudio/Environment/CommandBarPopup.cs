@@ -147,8 +147,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
 				// Handlers get the chance to rebuild Controls before it is enumerated. If a
 				// handler changes the collection after this point, enumeration throws.
 				RaiseUpdateContent();
-				var cols = this.Controls;
-				foreach (CommandBarControl control in cols)
+				foreach (CommandBarControl control in this.Controls)
 				{
 					CommandBarPopup popup = control as CommandBarPopup;
 					if (popup != null)
@@ -222,7 +221,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
 			set {
 				// The comparison uses object reference identity. Setting the same button again
 				// does not notify the manager.
-				if ((object)value != this._clickButton) {
+				if (value != this._clickButton) {
 					this._clickButton = value;
 					ValleTia.EnvironmentAPI.Setup.CommandBarManager.CommandBarControlChanged(this);
 				}

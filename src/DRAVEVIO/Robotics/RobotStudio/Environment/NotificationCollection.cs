@@ -408,8 +408,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
             else
             {
                 // GetType returns null for unknown names, which also makes deserialization fail.
-                Type type = Assembly.GetExecutingAssembly().GetType(typeName);
-                return type;
+                return Assembly.GetExecutingAssembly().GetType(typeName);
             }
         }
     }

@@ -185,14 +185,12 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
             {
                 // One value fills all three sizes. With two values, the second is used for both
                 // medium and small; for example [Large, Small] becomes [Large, Small, Small].
-                RibbonControlLayout[] newLayouts = new[]
+                layouts = new[]
                 {
                     layouts[0],
                     layouts.Length > 1 ? layouts[1] : layouts[0],
                     layouts.Length > 1 ? layouts[1] : layouts[0]
                 };
-
-                layouts = newLayouts;
             }
 
             // The caller's array is stored without copying when it has exactly three elements, so

@@ -18,7 +18,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
     {
         static readonly WindowCollection _windowCollection = new WindowCollection();
         static CommandBarControlCollection _commandBarControls =
-            _commandBarControls = new CommandBarControlCollection(null);
+            new CommandBarControlCollection(null);
         static readonly StatusBar _statusBar = new StatusBar();
         static readonly MainWindow _mainWindow = new MainWindow();
         static readonly Dictionary<object, CommandBarContextPopup> _contextMenus = new Dictionary<object, CommandBarContextPopup>();

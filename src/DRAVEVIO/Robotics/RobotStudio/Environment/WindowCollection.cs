@@ -230,8 +230,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment {
 		/// </summary>
 		public Window[] FindWindows<T>() where T : Window {
 			// OfType also yields subclasses of T.
-			Window[] windows = Enumerable.ToArray(Enumerable.OfType<T>((IEnumerable)_windows));
-			return windows;
+			return _windows.OfType<T>().ToArray();
 		}
 
 		/// <summary>
@@ -240,8 +239,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment {
 		public Window[] FindWindows<T>(object id) where T : Window {
 			// object.Equals makes a null id match windows whose Id is null, whereas the id indexer
 			// throws on null.
-			Window[] windows = Enumerable.ToArray(Enumerable.Where<T>(Enumerable.OfType<T>((IEnumerable)_windows), w => object.Equals(id, w.Id)));
-			return windows;
+			return _windows.OfType<T>().Where(w => object.Equals(id, w.Id)).ToArray();
 		}
 
 		/// <summary>
