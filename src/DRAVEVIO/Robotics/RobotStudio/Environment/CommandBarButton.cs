@@ -486,14 +486,14 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
 
             // Matches are collected first because the list cannot be changed while it is being
             // enumerated.
-            var _delegatesToRemove = new List<Delegate>();
+            var delegatesToRemove = new List<Delegate>();
 
             // The same test as for the delegates: the window itself or the window's control.
             foreach (Delegate deleg in _listUpdateCommandUI)
                 if (deleg.Target == wnd || deleg.Target == wnd.Control)
-                    _delegatesToRemove.Add(deleg);
+                    delegatesToRemove.Add(deleg);
 
-            foreach (Delegate deleg in _delegatesToRemove)
+            foreach (Delegate deleg in delegatesToRemove)
                 _listUpdateCommandUI.Remove(deleg);
 
             base.RemoveWindowSubscription(wnd);

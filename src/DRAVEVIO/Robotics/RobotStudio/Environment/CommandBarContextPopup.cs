@@ -11,7 +11,7 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
 		/// The setter does not notify the manager. The default button is read only when the menu is
 		/// used.
 		/// </summary>
-		private CommandBarButton _DefaultButton = null;
+		private CommandBarButton _defaultButton = null;
 
 		/// <summary>
 		/// defaults constructor
@@ -25,11 +25,11 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
 		{
 			get
 			{
-				return this._DefaultButton;
+				return this._defaultButton;
 			}
 			set
 			{
-				this._DefaultButton = value;
+				this._defaultButton = value;
 			}
 		}
 	}

@@ -100,8 +100,8 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
         {
             try
             {
-                IEnumerable<Notification> notifictions = _list.Where(n => n.Persistence == type);
-                string json = JsonConvert.SerializeObject(notifictions, _jsonSettings);
+                IEnumerable<Notification> notifications = _list.Where(n => n.Persistence == type);
+                string json = JsonConvert.SerializeObject(notifications, _jsonSettings);
                 FileInfo fileInfo = new FileInfo(file);
 
                 // The DRAVEVIO\RobotStudio folder may not exist on first run; WriteAllText would

@@ -396,8 +396,8 @@ namespace DRAVEVIO.Robotics.RobotStudio.Environment
 
 			// Command bar controls drop their subscriptions to this window so they hold no
 			// reference to it after close.
-			foreach(CommandBarControl gs in UIEnvironment.CommandBarControls)
-				gs.RemoveWindowSubscription(this);
+			foreach(CommandBarControl control in UIEnvironment.CommandBarControls)
+				control.RemoveWindowSubscription(this);
 			
 			// A failure in disposal is reported instead of thrown, so Close still clears the
 			// control and returns true.
